@@ -1,0 +1,71 @@
+using System;
+using System.Reflection;
+
+namespace CameraMouse
+{
+	internal class EmbeddedAssemblyLoader
+	{
+		/// <summary>
+		/// Hooks both resolve events before the Assembly.Load below, so that load can itself be
+		/// served by ManagedAssemblyResolver.
+		/// </summary>
+		static EmbeddedAssemblyLoader()
+		{
+			AppDomain.CurrentDomain.ResourceResolve += NativeAssemblyResolver;
+			AppDomain.CurrentDomain.AssemblyResolve += ManagedAssemblyResolver;
+
+			var current = Assembly.GetExecutingAssembly();
+			var key = GetKey(current);
+			nativeLibrary = Assembly.Load(key);
+		}
+
+		/// <summary>
+		/// Calling this forces the static constructor to run at a chosen point.
+		/// </summary>
+		internal static void Initialize()
+		{
+			// This empty method is required to execute the static constructor, when we want.
+		}
+
+		private static Assembly ManagedAssemblyResolver(object sender, ResolveEventArgs args)
+		{
+			var current = Assembly.GetExecutingAssembly();
+			var key = GetKey(current);
+
+			if (args.Name.StartsWith(key))
+			{
+				var stream = current.GetManifestResourceStream(key);
+				var data = PB.A(97L, stream);
+				return Assembly.Load(data);
+			}
+
+			return null;
+		}
+
+		/// <summary>
+		/// Takes the simple name before the first comma and appends '&amp;', e.g. "Foo,
+		/// Version=1.0" becomes "Foo&amp;".
+		/// </summary>
+		private static string GetKey(Assembly assembly)
+		{
+			var key = assembly.FullName;
+			var cut = key.IndexOf(',');
+			if (cut >= 0) key = key.Substring(0, cut);
+			return key + '&';
+		}
+
+		private static Assembly NativeAssemblyResolver(object sender, ResolveEventArgs args)
+		{
+			// Returns null when the loaded library is absent so other resolvers can try.
+			if (nativeLibrary == null) return null;
+
+			foreach (var name in nativeLibrary.GetManifestResourceNames())
+				if (name == args.Name) return nativeLibrary;
+
+			return null;
+		}
+
+		static readonly Assembly nativeLibrary;
+	}
+
+}
