@@ -8,3 +8,4 @@ using System.Xml.Serialization;
 [assembly: AssemblyDescription("Camera Mouse console application.")]
 [assembly: AssemblyProduct("Camera Mouse 2015")]
 [assembly: AssemblyVersion("1.2")]
+[assembly: InternalsVisibleTo("CameraMouse.Tests")]

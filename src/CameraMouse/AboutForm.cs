@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Diagnostics;
+using A;
 
 namespace CameraMouse
 {

@@ -35,7 +35,7 @@ namespace CameraMouse
 			if (args.Name.StartsWith(key))
 			{
 				var stream = current.GetManifestResourceStream(key);
-				var data = PB.A(97L, stream);
+				var data = global::A.ResourceDecoder.Decode(97L, stream);
 				return Assembly.Load(data);
 			}
 

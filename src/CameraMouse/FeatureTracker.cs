@@ -1,7 +1,7 @@
 using System;
 using System.Runtime.InteropServices;
 
-using OpenCV;
+using static OpenCV;
 
 namespace CameraMouse
 {
@@ -397,14 +397,14 @@ namespace CameraMouse
                     IntPtr tmp = System.Runtime.InteropServices.Marshal.AllocCoTaskMem(3);
                     try
                     {
-                        for (int i = 1; i < h; i++)
+                        for (int i = 1; i <= h; i++)
                         {
-                            for (int j = 1; j < hw; j++)
+                            for (int j = 1; j <= hw; j++)
                             {
                                 int pos = (i - 1) * wstep +
                                             (j - 1) * 3;
 
-                                IntPtr h1 = new IntPtr(img.ToInt32() + pos);
+                                IntPtr h1 = new IntPtr(img.ToInt64() + pos);
                                 MemoryCopy(tmp,
                                     h1,
                                     3);
@@ -414,7 +414,7 @@ namespace CameraMouse
                                 // the right end of the row. For w = 4 and j = 1, it is bytes 9 to
                                 // 11 of that row.
                                 pos = (i) * wstep - (j) * 3;
-                                IntPtr h2 = new IntPtr(img.ToInt32() + pos);
+                                IntPtr h2 = new IntPtr(img.ToInt64() + pos);
                                 MemoryCopy(
                                     h1,
                                     h2,
