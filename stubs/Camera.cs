@@ -60,6 +60,8 @@ namespace CameraMouse
             string[] parts = configuration.Split('x');
             this.FrameSize = new Size(int.Parse(parts[0]), int.Parse(parts[1]));
 
+            // Decoded by libgdiplus, which must be loaded before OpenCV's library (the window is
+            // made first): each carries a libjpeg, and the one loaded second gets the other's.
             using (Bitmap source = new Bitmap(moniker))
             {
                 _pictureHeight = Math.Max(1, source.Height * FrameSize.Width / source.Width);
@@ -100,7 +102,8 @@ namespace CameraMouse
         public IntPtr NextFrame()
         {
             double angle = _frameCount++ * Math.PI / 30;
-            int dx = (int) Math.Round(Radius * Math.Cos(angle));
+            // the circle passes through the unmoved picture, which is the first frame
+            int dx = (int) Math.Round(Radius * (Math.Cos(angle) - 1));
             int dy = (int) Math.Round(Radius * Math.Sin(angle));
             int w = FrameSize.Width;
             int h = FrameSize.Height;

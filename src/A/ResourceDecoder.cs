@@ -119,8 +119,8 @@ namespace A
                     m_Key                               = ResourceDecoder.GetPublicKeyToken(Assembly.GetExecutingAssembly());
                 m_Prov.Key                              = m_Key;
 
-                // The buffer is reused, so writing restarts at the beginning.
-                decryptBuffer.Position                  = 0;
+                // The buffer is reused, so it is emptied before writing.
+                decryptBuffer.SetLength(0);
 
                 ICryptoTransform m_Trans                = m_Prov.CreateDecryptor();
                 int m_In                                = m_Trans.InputBlockSize;
@@ -154,7 +154,7 @@ namespace A
             {
                 try
                 {
-                    inflateBuffer.Position              = 0;
+                    inflateBuffer.SetLength(0);
 
                     System.IO.Compression.DeflateStream m_DeStream = new System.IO.Compression.
                         DeflateStream(m_Idx, System.IO.Compression.CompressionMode.Decompress);

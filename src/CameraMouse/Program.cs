@@ -13,6 +13,7 @@ namespace CameraMouse
         [STAThread]
         private static void Main()
         {
+            EmbeddedAssemblyLoader.Initialize();
             Application.EnableVisualStyles();
             Application.Run(new MainForm());
         }

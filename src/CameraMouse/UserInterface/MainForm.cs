@@ -26,6 +26,7 @@ namespace CameraMouse.UserInterface
         }
 
         internal FeatureTracker featureTracker;
+        internal FeatureDetector featureDetector;
 
         public MainForm()
         {
@@ -35,6 +36,7 @@ namespace CameraMouse.UserInterface
             this.CurrentImageSize = ParseConfiguration(this.CurrentConfig.CameraSettings);
             // the tracker sizes its images from CurrentConfig and CurrentImageSize
             this.featureTracker = new FeatureTracker(this);
+            this.featureDetector = new FeatureDetector();
         }
 
         public System.Drawing.Size CurrentImageSize { get; set; }
