@@ -48,6 +48,7 @@ namespace CameraMouse
         private readonly string _configuration;
         private readonly byte[] _picture; // the picture at the frame's width, BGR, no row padding
         private readonly int _pictureHeight;
+        private readonly byte[] _frameBytes; // the frame being put together, reused
         private readonly IntPtr _frame;
         private int _frameCount;
 
@@ -80,7 +81,8 @@ namespace CameraMouse
                 }
             }
 
-            _frame = Marshal.AllocHGlobal(FrameSize.Width * FrameSize.Height * 3);
+            _frameBytes = new byte[FrameSize.Width * FrameSize.Height * 3];
+            _frame = Marshal.AllocHGlobal(_frameBytes.Length);
         }
 
         public string[] AvailableConfigurations
@@ -107,7 +109,8 @@ namespace CameraMouse
             int dy = (int) Math.Round(Radius * Math.Sin(angle));
             int w = FrameSize.Width;
             int h = FrameSize.Height;
-            byte[] frame = new byte[w * h * 3];
+            byte[] frame = _frameBytes;
+            Array.Clear(frame, 0, frame.Length);
 
             for (int y = 0; y < h; y++)
             {

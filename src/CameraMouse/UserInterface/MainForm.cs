@@ -100,7 +100,7 @@ namespace CameraMouse.UserInterface
             this.Camera = new Camera(moniker, this.CurrentConfig.CameraSettings);
             this.CurrentConfig.Moniker = moniker;
             this.frameTimer.Start();
-            this.StartCount(5);
+            this.StartCount();
         }
 
         private void frameTimer_Tick(object sender, EventArgs e)
@@ -111,7 +111,7 @@ namespace CameraMouse.UserInterface
 
             this.featureTracker.ImageFlipping(frame, w, h);
             if (!this.featureTracker.ProcessNewImage(frame, w, h))
-                this.StartCount(5);
+                this.StartCount();
             this.newestFrame = frame;
 
             Bitmap shown = new Bitmap(w, h, PixelFormat.Format24bppRgb);
@@ -143,17 +143,16 @@ namespace CameraMouse.UserInterface
         }
 
         /// <summary>
-        /// Counts down from the given number of seconds, then looks for the feature, while that
+        /// Counts down 5, 4, 3, 2, 1, a second each, then looks for the feature, while that
         /// option is on and there is no valid track point.
         /// </summary>
-        private void StartCount(int seconds)
+        private void StartCount()
         {
             if (!this.CurrentConfig.Run_54321_OnLossOfTrackPoint || this.countTimer.Enabled)
                 return;
 
-            this.countdown = seconds;
-            if (seconds <= 5)
-                this.SetMessage(string.Format(Strings.MessageCount, this.countdown));
+            this.countdown = 5;
+            this.SetMessage(string.Format(Strings.MessageCount, this.countdown));
             this.countTimer.Start();
         }
 
@@ -175,7 +174,7 @@ namespace CameraMouse.UserInterface
             this.countTimer.Stop();
             if (this.newestFrame == IntPtr.Zero)
             {
-                this.StartCount(5);
+                this.StartCount();
                 return;
             }
 
@@ -192,9 +191,10 @@ namespace CameraMouse.UserInterface
             }
             else
             {
-                // the message stays a second before the count shows again
+                // the message stays a second before the count shows 5 again
                 this.SetMessage(Strings.MessageFeatureNotFound);
-                this.StartCount(6);
+                this.countdown = 6;
+                this.countTimer.Start();
             }
         }
 
@@ -253,7 +253,7 @@ namespace CameraMouse.UserInterface
         {
             this.CurrentConfig.Run_54321_OnLossOfTrackPoint = this.findAgainMenuItem.Checked;
             if (this.Camera != null && !this.featureTracker.ValidTrackPoint)
-                this.StartCount(5);
+                this.StartCount();
         }
 
         private void MainForm_FormClosed(object sender, FormClosedEventArgs e)
