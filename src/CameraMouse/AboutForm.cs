@@ -116,7 +116,7 @@ namespace CameraMouse
             this.versionLabel.Text = string.Format("Version {0}", this.AssemblyVersion);
             this.copyrightLabel.Text = this.AssemblyCopyright;
             this.companyNameLabel.Text = this.AssemblyCompany;
-            this.descriptionLinkLabel.Text = LB.ProductName + " version " + LB.ProductName + " has a GUI interface that allows you to:\r\nconfigure camera settings, \r\nmonitor motion, and \r\nperform other program configurations.\r\nTo exit the Camera Mouse program right click on\r\nicon in system tray.\r\n\r\nSee the file startup_instructions.txt for instructions\r\non how to start Camera Mouse. You can do this by\r\ndouble clicking on the startup_instructions file to\r\nopen this file in notepad.\r\n";
+            this.descriptionLinkLabel.Text = LB.ProductName + " version " + this.AssemblyVersion + " has a GUI interface that allows you to:\r\nconfigure camera settings, \r\nmonitor motion, and \r\nperform other program configurations.\r\nTo exit the Camera Mouse program right click on\r\nicon in system tray.\r\n\r\nSee the file startup_instructions.txt for instructions\r\non how to start Camera Mouse. You can do this by\r\ndouble clicking on the startup_instructions file to\r\nopen this file in notepad.\r\n";
             LinkLabel descriptionLabel = this.descriptionLinkLabel;
             descriptionLabel.Text = descriptionLabel.Text + "For more information about a signed version of the program and for a full description of all of the toot menus, see " + this.AssemblyDescription;
             LinkLabel descriptionLabel2 = this.descriptionLinkLabel;
@@ -128,9 +128,9 @@ namespace CameraMouse
             this.descriptionLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.DescriptionLinkClicked);
             string text2 = "See ReadMe.txt for a description of the folder structure and an overview of the Camera Mouse source code.";
             this.readMeLinkLabel.Text = text2;
-            // Offset 27 with length 19 spans 19 characters starting at position 27 of text2; the
-            // link data does not start with "http", so the click handler never opens it.
-            LinkLabel.Link value = this.readMeLinkLabel.Links.Add(27, 19, "ReadMe.txt");
+            // Offset 4 with length 10 spans "ReadMe.txt" in text2; the link data does not start
+            // with "http", so the click handler does not open it.
+            LinkLabel.Link value = this.readMeLinkLabel.Links.Add(4, 10, "ReadMe.txt");
             this.readMeLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.ReadMeLinkClicked);
             this.versionTitleLabel.Text = "Version " + Assembly.GetExecutingAssembly().GetName().Version.ToString(2);
         }
@@ -252,7 +252,7 @@ namespace CameraMouse
             this.versionLabel.Margin = new Padding(6, 0, 3, 0);
             this.versionLabel.MaximumSize = new Size(0, 17);
             this.versionLabel.Name = "versionLabel";
-            this.versionLabel.Size = new Size(0, 17);
+            this.versionLabel.Size = new Size(245, 17);
             this.versionLabel.TabIndex = 30;
             this.versionLabel.Text = "Version";
             this.versionLabel.TextAlign = ContentAlignment.MiddleLeft;
@@ -264,7 +264,7 @@ namespace CameraMouse
             this.productNameLabel.Margin = new Padding(6, 0, 3, 0);
             this.productNameLabel.MaximumSize = new Size(0, 17);
             this.productNameLabel.Name = "productNameLabel";
-            this.productNameLabel.Size = new Size(0, 17);
+            this.productNameLabel.Size = new Size(245, 17);
             this.productNameLabel.TabIndex = 28;
             this.productNameLabel.Text = "Product Name";
             this.productNameLabel.TextAlign = ContentAlignment.MiddleLeft;
@@ -276,7 +276,7 @@ namespace CameraMouse
             this.companyNameLabel.Margin = new Padding(6, 0, 3, 0);
             this.companyNameLabel.MaximumSize = new Size(0, 17);
             this.companyNameLabel.Name = "companyNameLabel";
-            this.companyNameLabel.Size = new Size(0, 17);
+            this.companyNameLabel.Size = new Size(245, 17);
             this.companyNameLabel.TabIndex = 31;
             this.companyNameLabel.Text = "Company Name";
             this.companyNameLabel.TextAlign = ContentAlignment.MiddleLeft;
@@ -288,7 +288,7 @@ namespace CameraMouse
             this.copyrightLabel.Margin = new Padding(6, 0, 3, 0);
             this.copyrightLabel.MaximumSize = new Size(0, 17);
             this.copyrightLabel.Name = "copyrightLabel";
-            this.copyrightLabel.Size = new Size(0, 17);
+            this.copyrightLabel.Size = new Size(245, 17);
             this.copyrightLabel.TabIndex = 29;
             this.copyrightLabel.Text = "Copyright";
             this.copyrightLabel.TextAlign = ContentAlignment.MiddleLeft;

@@ -185,8 +185,10 @@ namespace CameraMouse
 
                     this.CreateTrackingImages();
 
-                    // skip tracking for one frame because we haven't yet initialized images
-                    //   with an image
+                    // skip tracking for one frame: this frame becomes the previous image that the
+                    //   next frame is tracked against, and is freed like any other frame
+                    OpenCV.CvImageWrapper.ConvertImageColor(img, this._prev_image_GRAY, OpenCV.ColorConversion.BGR2GRAY);
+                    OpenCV.CvImageWrapper.ReleaseImage(img);
                     return true;
                 }
 

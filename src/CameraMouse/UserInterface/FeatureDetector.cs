@@ -93,8 +93,10 @@ namespace CameraMouse.UserInterface
                                     _opencvLoaded = true;
                 }
             }
-            catch
+            catch (Exception e)
             {
+                // the detector stays disabled, and the user is told why
+                MessageBox.Show(e.Message, global::A.LB.ProductName);
             }
         }
 
@@ -225,10 +227,11 @@ namespace CameraMouse.UserInterface
                 {
                     // Find eyes in faces. If more than one face, use
                     // the face closest to the image center and take
-                    // an eye that lies inside it
+                    // an eye that lies inside it. The rectangles are in the
+                    // shrunken image's coordinates, so its centre is used
                     OpenCV.CvPoint P1;
-                    P1.x = _imgSize.Width / 2;
-                    P1.y = _imgSize.Height / 2;
+                    P1.x = (int) (_imgSize.Width / _scale / 2);
+                    P1.y = (int) (_imgSize.Height / _scale / 2);
                     double min = double.MaxValue;
                     int index = -1;
                     for (int i = 0; i < (*_pFaceRectSeq).total; i++)
