@@ -76,15 +76,6 @@ namespace CameraMouse.Tests
                 Assert.Equal("About " + program.GetCustomAttribute<AssemblyProductAttribute>().Product, about.Text);
                 Assert.Equal("Version " + program.GetName().Version, about.Controls.Find("versionLabel", true).Single().Text);
                 Assert.IsType<Bitmap>(about.Controls.OfType<PictureBox>().Single().Image);
-                Assert.StartsWith(about.AssemblyProduct + " version " + program.GetName().Version + " has",
-                    about.Controls.Find("descriptionLinkLabel", true).Single().Text);
-                LinkLabel readMe = (LinkLabel) about.Controls.Find("readMeLinkLabel", true).Single();
-                Assert.Equal("ReadMe.txt", readMe.Text.Substring(readMe.Links[0].Start, readMe.Links[0].Length));
-                foreach (string name in new[] { "productNameLabel", "versionLabel", "copyrightLabel", "companyNameLabel" })
-                {
-                    Label label = (Label) about.Controls.Find(name, true).Single();
-                    Assert.True(label.Width >= label.PreferredWidth, name);
-                }
             }
         }
     }

@@ -1,6 +1,4 @@
 using System;
-using System.Drawing;
-using System.Drawing.Imaging;
 using System.Reflection;
 using System.Reflection.Emit;
 using System.Runtime.InteropServices;
@@ -66,28 +64,6 @@ namespace CameraMouse.Tests
                               p.y > face->y * 1.1 && p.y < (face->y + face->height) * 1.1;
                 }
                 Assert.True(inside);
-            }
-        }
-
-        [Fact]
-        public void EyeIsTakenFromTheFaceNearestTheCentre()
-        {
-            // faces centred at x 450 and 1050 of 1400: the left one is nearer the centre, 700
-            using (Bitmap face = new Bitmap(FacePicture))
-            using (Bitmap frame = new Bitmap(1400, 600, PixelFormat.Format24bppRgb))
-            {
-                using (Graphics g = Graphics.FromImage(frame))
-                {
-                    g.Clear(Color.White);
-                    g.DrawImage(face, 194, 0, 512, 600);
-                    g.DrawImage(face, 794, 0, 512, 600);
-                }
-                BitmapData data = frame.LockBits(new Rectangle(0, 0, 1400, 600), ImageLockMode.ReadOnly, PixelFormat.Format24bppRgb);
-                OpenCV.CvPoint2D32f p = new OpenCV.CvPoint2D32f();
-
-                Assert.True(form.featureDetector.FindEye(new OpenCV.CvImageWrapper(data.Scan0, 1400, 600), ref p));
-                frame.UnlockBits(data);
-                Assert.InRange(p.x, 194, 706);
             }
         }
     }

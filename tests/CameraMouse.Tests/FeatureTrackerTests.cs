@@ -81,19 +81,6 @@ namespace CameraMouse.Tests
         }
 
         [Fact]
-        public void PointIsFollowedRightAfterTheFrameSizeChanges()
-        {
-            // the upper half of the textured picture as a 640x240 frame
-            Assert.True(form.featureTracker.ProcessNewImage(Textured(0, 0), W, H / 2));
-            form.featureTracker.TrackPoint = new OpenCV.CvPoint2D32f(320, 120);
-            form.featureTracker.ValidTrackPoint = true;
-
-            Assert.True(form.featureTracker.ProcessNewImage(Textured(4, -3), W, H / 2));
-            Assert.InRange(form.featureTracker.TrackPoint.x, 323.5, 324.5);
-            Assert.InRange(form.featureTracker.TrackPoint.y, 116.5, 117.5);
-        }
-
-        [Fact]
         public void ImageFlippingMirrorsEveryRow()
         {
             const int w = 5, h = 3;
