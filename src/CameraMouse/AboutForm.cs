@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Reflection;
 using System.Windows.Forms;
 using System.Diagnostics;
-using A;
 
 namespace CameraMouse
 {
@@ -111,12 +110,12 @@ namespace CameraMouse
         public AboutForm()
         {
             this.InitializeComponent();
-            this.Text = "About " + LB.ProductName;
+            this.Text = "About " + Application.ProductName;
             this.productNameLabel.Text = this.AssemblyProduct;
             this.versionLabel.Text = string.Format("Version {0}", this.AssemblyVersion);
             this.copyrightLabel.Text = this.AssemblyCopyright;
             this.companyNameLabel.Text = this.AssemblyCompany;
-            this.descriptionLinkLabel.Text = LB.ProductName + " version " + this.AssemblyVersion + " has a GUI interface that allows you to:\r\nconfigure camera settings, \r\nmonitor motion, and \r\nperform other program configurations.\r\nTo exit the Camera Mouse program right click on\r\nicon in system tray.\r\n\r\nSee the file startup_instructions.txt for instructions\r\non how to start Camera Mouse. You can do this by\r\ndouble clicking on the startup_instructions file to\r\nopen this file in notepad.\r\n";
+            this.descriptionLinkLabel.Text = Application.ProductName + " version " + this.AssemblyVersion + " has a GUI interface that allows you to:\r\nconfigure camera settings, \r\nmonitor motion, and \r\nperform other program configurations.\r\nTo exit the Camera Mouse program right click on\r\nicon in system tray.\r\n\r\nSee the file startup_instructions.txt for instructions\r\non how to start Camera Mouse. You can do this by\r\ndouble clicking on the startup_instructions file to\r\nopen this file in notepad.\r\n";
             LinkLabel descriptionLabel = this.descriptionLinkLabel;
             descriptionLabel.Text = descriptionLabel.Text + "For more information about a signed version of the program and for a full description of all of the toot menus, see " + this.AssemblyDescription;
             LinkLabel descriptionLabel2 = this.descriptionLinkLabel;

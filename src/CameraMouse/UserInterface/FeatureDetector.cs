@@ -67,7 +67,7 @@ namespace CameraMouse.UserInterface
                     // When a cascade file is missing, the user is told and _opencvLoaded stays
                     // false. Nothing is thrown.
                     DialogResult result = MessageBox.Show(global::A.StringTable.Get(10340),
-                        global::A.LB.ProductName);
+                        Application.ProductName);
                 }
                 else
                 {
@@ -96,7 +96,7 @@ namespace CameraMouse.UserInterface
             catch (Exception e)
             {
                 // the detector stays disabled, and the user is told why
-                MessageBox.Show(e.Message, global::A.LB.ProductName);
+                MessageBox.Show(e.Message, Application.ProductName);
             }
         }
 
