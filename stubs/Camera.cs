@@ -9,29 +9,29 @@ using System.Runtime.InteropServices;
 
 namespace A
 {
-    public class YB
+    public class CameraEnumerator
     {
         /// <summary>
-        /// A camera: A is the name shown, B the moniker that opens it.
+        /// A camera: the name shown, and the moniker that opens it.
         /// </summary>
-        public class WB
+        public class CameraInfo
         {
-            public string A;
-            public string B;
+            public string Name;
+            public string Moniker;
         }
 
-        public static List<WB> ListCameras()
+        public static List<CameraInfo> ListCameras()
         {
-            List<WB> cameras = new List<WB>();
+            List<CameraInfo> cameras = new List<CameraInfo>();
             string paths = Environment.GetEnvironmentVariable("CAMERAMOUSE_CAMERAS");
             if (string.IsNullOrEmpty(paths))
                 return cameras;
 
             foreach (string path in paths.Split(new char[] { ':' }, StringSplitOptions.RemoveEmptyEntries))
             {
-                WB camera = new WB();
-                camera.A = Path.GetFileName(path);
-                camera.B = Path.GetFullPath(path);
+                CameraInfo camera = new CameraInfo();
+                camera.Name = Path.GetFileName(path);
+                camera.Moniker = Path.GetFullPath(path);
                 cameras.Add(camera);
             }
             return cameras;

@@ -27,12 +27,12 @@ namespace CameraMouse.Tests
             }
         }
 
-        private static List<global::A.YB.WB> Cameras()
+        private static List<global::A.CameraEnumerator.CameraInfo> Cameras()
         {
-            return new List<global::A.YB.WB>
+            return new List<global::A.CameraEnumerator.CameraInfo>
             {
-                new global::A.YB.WB { A = "one.png", B = "/pictures/one.png" },
-                new global::A.YB.WB { A = "two.png", B = "/pictures/two.png" }
+                new global::A.CameraEnumerator.CameraInfo { Name = "one.png", Moniker = "/pictures/one.png" },
+                new global::A.CameraEnumerator.CameraInfo { Name = "two.png", Moniker = "/pictures/two.png" }
             };
         }
 

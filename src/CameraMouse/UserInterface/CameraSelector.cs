@@ -25,7 +25,7 @@ namespace CameraMouse.UserInterface
         [System.Runtime.InteropServices.DllImport("kernel32.dll")]
         public static extern bool Beep(int freq, int duration);
 
-        private System.Collections.Generic.List<global::A.YB.WB> _cameras;
+        private System.Collections.Generic.List<global::A.CameraEnumerator.CameraInfo> _cameras;
 
         /// <summary>
         /// Container of selected camera.
@@ -48,7 +48,7 @@ namespace CameraMouse.UserInterface
         /// Radio buttons are built only when the list has entries. With an empty list the panel
         /// stays empty and OK reports that no camera is chosen.
         /// </summary>
-        public CameraSelector(List<global::A.YB.WB> cameras)
+        public CameraSelector(List<global::A.CameraEnumerator.CameraInfo> cameras)
         {
             InitializeComponent();
 
@@ -58,10 +58,10 @@ namespace CameraMouse.UserInterface
         }
 
         /// <summary>
-        /// currentCamera is compared with each camera's B to pre-check its button. If nothing
+        /// currentCamera is compared with each camera's Moniker to pre-check its button. If nothing
         /// matches, no button starts checked.
         /// </summary>
-        public CameraSelector(List<global::A.YB.WB> cameras,
+        public CameraSelector(List<global::A.CameraEnumerator.CameraInfo> cameras,
                                 string currentCamera)
         {
             InitializeComponent();
@@ -131,15 +131,15 @@ namespace CameraMouse.UserInterface
                 RadioButton button = new RadioButton();
                 // Labels are cut to 40 characters to fit the 240-pixel button. Tag keeps the whole
                 // camera object, so the selection does not depend on the shown text.
-                if (_cameras[i].A.Length > 40)
+                if (_cameras[i].Name.Length > 40)
                 {
-                    button.Text = _cameras[i].A.Substring(0, 40);
+                    button.Text = _cameras[i].Name.Substring(0, 40);
 
                     button.Tag = _cameras[i];
                 }
                 else
                 {
-                    button.Text = _cameras[i].A;
+                    button.Text = _cameras[i].Name;
                     button.Tag = _cameras[i];
                 }
                 // Buttons are stacked 20 pixels apart, starting at y=20. The panel is 140 pixels
@@ -149,8 +149,8 @@ namespace CameraMouse.UserInterface
                 button.Size = new Size(240, 20);
 
                 cameraPanel.Controls.Add(button);
-                // If several cameras share the same B, the last of them is the one checked.
-                if (currentCamera != null && _cameras[i].B == currentCamera)
+                // If several cameras share the same Moniker, the last of them is the one checked.
+                if (currentCamera != null && _cameras[i].Moniker == currentCamera)
                 {
                     selected = button;
                 }
@@ -175,9 +175,9 @@ namespace CameraMouse.UserInterface
                     if (button.Checked == false)
                         continue;
 
-                    global::A.YB.WB camera = (global::A.YB.WB)button.Tag;
-                    // Stores B, not the shown text, as the selection.
-                    _selectedCamera = camera.B;
+                    global::A.CameraEnumerator.CameraInfo camera = (global::A.CameraEnumerator.CameraInfo)button.Tag;
+                    // Stores the Moniker, not the shown text, as the selection.
+                    _selectedCamera = camera.Moniker;
                     return true;
                 }
             }

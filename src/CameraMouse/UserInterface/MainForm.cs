@@ -54,9 +54,9 @@ namespace CameraMouse.UserInterface
 
             if (this.CurrentConfig.Moniker == null)
             {
-                List<global::A.YB.WB> cameras = global::A.YB.ListCameras();
+                List<global::A.CameraEnumerator.CameraInfo> cameras = global::A.CameraEnumerator.ListCameras();
                 if (cameras.Count > 0)
-                    this.CurrentConfig.Moniker = cameras[0].B;
+                    this.CurrentConfig.Moniker = cameras[0].Moniker;
             }
 
             if (this.CurrentConfig.Moniker == null)
@@ -200,7 +200,7 @@ namespace CameraMouse.UserInterface
 
         private void cameraMenuItem_Click(object sender, EventArgs e)
         {
-            using (CameraSelector selector = new CameraSelector(global::A.YB.ListCameras(), this.CurrentConfig.Moniker))
+            using (CameraSelector selector = new CameraSelector(global::A.CameraEnumerator.ListCameras(), this.CurrentConfig.Moniker))
             {
                 selector.ShowDialog(this);
                 if (selector.SelectedCamera != "" && selector.SelectedCamera != this.CurrentConfig.Moniker)
