@@ -11,12 +11,12 @@ namespace CameraMouse
 		/// </summary>
 		static EmbeddedAssemblyLoader()
 		{
-			AppDomain.CurrentDomain.ResourceResolve += NativeAssemblyResolver;
+			AppDomain.CurrentDomain.ResourceResolve += ResourceAssemblyResolver;
 			AppDomain.CurrentDomain.AssemblyResolve += ManagedAssemblyResolver;
 
 			var current = Assembly.GetExecutingAssembly();
 			var key = GetKey(current);
-			nativeLibrary = Assembly.Load(key);
+			resourceAssembly = Assembly.Load(key);
 		}
 
 		/// <summary>
@@ -54,18 +54,18 @@ namespace CameraMouse
 			return key + '&';
 		}
 
-		private static Assembly NativeAssemblyResolver(object sender, ResolveEventArgs args)
+		private static Assembly ResourceAssemblyResolver(object sender, ResolveEventArgs args)
 		{
-			// Returns null when the loaded library is absent so other resolvers can try.
-			if (nativeLibrary == null) return null;
+			// Returns null when the loaded assembly is absent so other resolvers can try.
+			if (resourceAssembly == null) return null;
 
-			foreach (var name in nativeLibrary.GetManifestResourceNames())
-				if (name == args.Name) return nativeLibrary;
+			foreach (var name in resourceAssembly.GetManifestResourceNames())
+				if (name == args.Name) return resourceAssembly;
 
 			return null;
 		}
 
-		static readonly Assembly nativeLibrary;
+		static readonly Assembly resourceAssembly;
 	}
 
 }
