@@ -35,16 +35,16 @@ namespace A
             try
             {
                 string m_Name                                       = assembly.FullName;
-                int m_i1                                            = m_Name.IndexOf("PublicKeyToken=");
-                if (m_i1 < 0)
-                    m_i1                                            = m_Name.IndexOf("publickeytoken=");
-                if (m_i1 < 0)
+                int m_Index                                         = m_Name.IndexOf("PublicKeyToken=");
+                if (m_Index < 0)
+                    m_Index                                         = m_Name.IndexOf("publickeytoken=");
+                if (m_Index < 0)
                     return(null);
-                m_i1                                                += 15;
-                if (m_Name[m_i1] == 'n' || m_Name[m_i1] == 'N')
+                m_Index                                             += 15;
+                if (m_Name[m_Index] == 'n' || m_Name[m_Index] == 'N')
                     return(null);
 
-                string m_Str                                        = m_Name.Substring(m_i1, 16);
+                string m_Str                                        = m_Name.Substring(m_Index, 16);
                 long m_Num                                          = long.Parse(m_Str, System.Globalization.
                                                                             NumberStyles.HexNumber);
                 byte[] m_Buf                                        = BitConverter.GetBytes(m_Num);
@@ -63,14 +63,10 @@ namespace A
 
         internal static byte[] Decode(Stream input)
         {
-            byte[] m_Buf = null;
-
             lock (SyncRoot)
             {
-                m_Buf                                               = Unpack((long) 97, input);
+                return(Unpack(97, input));
             }
-
-            return(m_Buf);
         }
 
 
@@ -84,14 +80,14 @@ namespace A
             {
             }
 
-            return(Unpack((long) 97, input));
+            return(Unpack(97, input));
         }
 
 
         internal static byte[] Unpack(long tag, Stream input)
         {
-            Stream      m_Idx                           = input;
-            MemoryStream    m_Temp                      = null;
+            Stream      m_Source                        = input;
+            MemoryStream    m_Result                    = null;
             // The flags are stored inverted: after the complement, 0x02 means decrypt and 0x08
             // means inflate.
             ushort      m_Bits                          = (ushort) input.ReadByte();
@@ -108,14 +104,14 @@ namespace A
                 m_Prov.IV                               = m_Iv;
                 byte[] m_Key                            = new byte[8];
                 input.Read(m_Key, 0, 8);
-                bool m_Res                              = true;
-                foreach (byte m_Byte1 in m_Key)
-                    if (m_Byte1 != (byte) 0x00)
+                bool m_ZeroKey                          = true;
+                foreach (byte m_Byte in m_Key)
+                    if (m_Byte != (byte) 0x00)
                     {
-                        m_Res                           = false;
+                        m_ZeroKey                       = false;
                         break;
                     }
-                if (m_Res == true)
+                if (m_ZeroKey == true)
                     m_Key                               = ResourceDecoder.GetPublicKeyToken(Assembly.GetExecutingAssembly());
                 m_Prov.Key                              = m_Key;
 
@@ -127,25 +123,25 @@ namespace A
                 byte[] m_Outdata                        = new byte[m_Trans.OutputBlockSize];
                 byte[] m_Indata                         = new byte[m_Trans.InputBlockSize];
 
-                int m_i1                                = (int) input.Position;
+                int m_Pos                               = (int) input.Position;
                 // The loop stops before the last block so that TransformFinalBlock handles it and
                 // strips the padding.
-                while ((m_i1 + m_In) < input.Length)
+                while ((m_Pos + m_In) < input.Length)
                 {
                     input.Read(m_Indata, 0, m_In);
                     int m_Written                       = m_Trans.TransformBlock(m_Indata, 0, m_In, m_Outdata, 0);
                     decryptBuffer.Write(m_Outdata, 0, m_Written);
-                    m_i1                                += m_In;
+                    m_Pos                               += m_In;
                 }
 
-                input.Read(m_Indata, 0, (int) (input.Length - m_i1));
+                input.Read(m_Indata, 0, (int) (input.Length - m_Pos));
 
-                byte[] m_Block2 = m_Trans.TransformFinalBlock(m_Indata, 0, (int) (input.Length - m_i1));
-                decryptBuffer.Write(m_Block2, 0, m_Block2.Length);
+                byte[] m_LastBlock = m_Trans.TransformFinalBlock(m_Indata, 0, (int) (input.Length - m_Pos));
+                decryptBuffer.Write(m_LastBlock, 0, m_LastBlock.Length);
 
-                m_Idx                                   = decryptBuffer;
-                m_Idx.Position                          = 0;
-                m_Temp                                  = decryptBuffer;
+                m_Source                                = decryptBuffer;
+                m_Source.Position                       = 0;
+                m_Result                                = decryptBuffer;
             }
 
             // Reads from the decrypted buffer if decryption ran, otherwise straight from the
@@ -157,7 +153,7 @@ namespace A
                     inflateBuffer.SetLength(0);
 
                     System.IO.Compression.DeflateStream m_DeStream = new System.IO.Compression.
-                        DeflateStream(m_Idx, System.IO.Compression.CompressionMode.Decompress);
+                        DeflateStream(m_Source, System.IO.Compression.CompressionMode.Decompress);
 
                     const int m_BufSize = 1000;
                     byte[] m_Buf = new byte[m_BufSize];
@@ -171,7 +167,7 @@ namespace A
 
                     // An exception while inflating is swallowed. The result is then the decrypted
                     // data, if any.
-                    m_Temp                              = inflateBuffer;
+                    m_Result                            = inflateBuffer;
                 }
                 catch (Exception)
                 {
@@ -179,8 +175,8 @@ namespace A
             }
 
             // With neither flag set, the rest of the input is returned as it stands.
-            if (m_Temp != null)
-                return(m_Temp.ToArray());
+            if (m_Result != null)
+                return(m_Result.ToArray());
 
             byte[] m_Bytes = new byte[input.Length - input.Position];
             input.Read(m_Bytes, 0, m_Bytes.Length);

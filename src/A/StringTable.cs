@@ -21,7 +21,7 @@ namespace A
                                                                 GetManifestResourceStream(m_Res);
                 // The blob is decoded once, in the static constructor. A failure here surfaces as
                 // a TypeInitializationException on first use.
-                data                                = ResourceDecoder.Decode((long) 97, m_Stream);
+                data                                = ResourceDecoder.Decode(97, m_Stream);
             }
         }
 
