@@ -116,20 +116,17 @@ namespace CameraMouse
             this.copyrightLabel.Text = this.AssemblyCopyright;
             this.companyNameLabel.Text = this.AssemblyCompany;
             this.descriptionLinkLabel.Text = Application.ProductName + " version " + this.AssemblyVersion + " has a GUI interface that allows you to:\r\nconfigure camera settings, \r\nmonitor motion, and \r\nperform other program configurations.\r\nTo exit the Camera Mouse program right click on\r\nicon in system tray.\r\n\r\nSee the file startup_instructions.txt for instructions\r\non how to start Camera Mouse. You can do this by\r\ndouble clicking on the startup_instructions file to\r\nopen this file in notepad.\r\n";
-            LinkLabel descriptionLabel = this.descriptionLinkLabel;
-            descriptionLabel.Text = descriptionLabel.Text + "For more information about a signed version of the program and for a full description of all of the toot menus, see " + this.AssemblyDescription;
-            LinkLabel descriptionLabel2 = this.descriptionLinkLabel;
-            descriptionLabel2.Text = descriptionLabel2.Text + this.AssemblyCopyright + "http://www.facepointer.example.\r\n";
+            this.descriptionLinkLabel.Text += "For more information about a signed version of the program and for a full description of all of the toot menus, see " + this.AssemblyDescription;
+            this.descriptionLinkLabel.Text += this.AssemblyCopyright + "http://www.facepointer.example.\r\n";
             // Link ranges are character offsets into the finished description text, so editing any
             // text before them moves which characters become clickable.
             this.descriptionLinkLabel.Links.Add(42, 15, "http://www.facepointer.example");
             this.descriptionLinkLabel.Links.Add(62, 18, "http://www.facepointer.example");
             this.descriptionLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.DescriptionLinkClicked);
-            string text2 = "See ReadMe.txt for a description of the folder structure and an overview of the Camera Mouse source code.";
-            this.readMeLinkLabel.Text = text2;
-            // Offset 4 with length 10 spans "ReadMe.txt" in text2; the link data does not start
-            // with "http", so the click handler does not open it.
-            LinkLabel.Link value = this.readMeLinkLabel.Links.Add(4, 10, "ReadMe.txt");
+            this.readMeLinkLabel.Text = "See ReadMe.txt for a description of the folder structure and an overview of the Camera Mouse source code.";
+            // Offset 4 with length 10 spans "ReadMe.txt" in that text; the link data does not
+            // start with "http", so the click handler does not open it.
+            this.readMeLinkLabel.Links.Add(4, 10, "ReadMe.txt");
             this.readMeLinkLabel.LinkClicked += new LinkLabelLinkClickedEventHandler(this.ReadMeLinkClicked);
             this.versionTitleLabel.Text = "Version " + Assembly.GetExecutingAssembly().GetName().Version.ToString(2);
         }

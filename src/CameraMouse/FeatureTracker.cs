@@ -133,8 +133,7 @@ namespace CameraMouse
                         _trackPoint = value;
                         // _cornersCur is kept in step with the property so the next Process call
                         // starts tracking from this point.
-                        OpenCV.CvPoint2D32f t = new OpenCV.CvPoint2D32f(value.x, value.y);
-                        _cornersCur[0] = t;
+                        _cornersCur[0] = value;
                     }
                 }
             }
@@ -261,11 +260,7 @@ namespace CameraMouse
                 // check for vanishing point
                 DistanceCheck(ref this._cornersCur[0], _cornersTemp[0]);
 
-                OpenCV.CvPoint2D32f pn = new OpenCV.CvPoint2D32f(
-                    _cornersCur[0].x,
-                    _cornersCur[0].y);
-
-                this.TrackPoint = pn;
+                this.TrackPoint = _cornersCur[0];
 
                 // This frame's gray image and pyramid become the previous ones for the next call.
                 // The old previous buffers are reused as the next targets, so no image is
@@ -317,7 +312,7 @@ namespace CameraMouse
                 CvImageWrapper.ReleaseImage(_prev_image_GRAY);
 
                 if (_pyr != null)
-                CvImageWrapper.ReleaseImage(_pyr);;
+                CvImageWrapper.ReleaseImage(_pyr);
 
                 if (_prev_pyr != null)
                 CvImageWrapper.ReleaseImage(_prev_pyr);
@@ -372,8 +367,8 @@ namespace CameraMouse
             {
                 bool ret = false;
                 // Only width and height are compared. Depth and channel count are not.
-                if (img1.Size.Height == (img2).Size.Height &&
-                    img1.Size.Width == (img2).Size.Width)
+                if (img1.Size.Height == img2.Size.Height &&
+                    img1.Size.Width == img2.Size.Width)
                 {
                     ret = true;
                 }

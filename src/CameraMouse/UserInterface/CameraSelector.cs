@@ -109,10 +109,7 @@ namespace CameraMouse.UserInterface
             if (InvokeRequired)
             {
                 ShowMessageCallback<string> callback = ShowMessage;
-                object[] args = new object[1];
-                args[0] = msg;
-
-                Invoke(callback, args);
+                Invoke(callback, msg);
                 return;
             }
 

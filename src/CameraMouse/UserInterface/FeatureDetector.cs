@@ -52,7 +52,7 @@ namespace CameraMouse.UserInterface
 
                 // The handle is not checked. If loading fails, it only shows up later in the
                 // OpenCV calls.
-                IntPtr ret = LoadLibrary(global::A.StringTable.Get(10229));
+                LoadLibrary(global::A.StringTable.Get(10229));
 
                 // Face detection algorithm needs these two files to detect
                 // features
@@ -66,7 +66,7 @@ namespace CameraMouse.UserInterface
                 {
                     // When a cascade file is missing, the user is told and _opencvLoaded stays
                     // false. Nothing is thrown.
-                    DialogResult result = MessageBox.Show(global::A.StringTable.Get(10340),
+                    MessageBox.Show(global::A.StringTable.Get(10340),
                         Application.ProductName);
                 }
                 else
@@ -86,10 +86,10 @@ namespace CameraMouse.UserInterface
                         OpenCV.cvCreateMemStorage(0);
 
                     // Detection is enabled only when all four native objects were created.
-                    if (_haarCascade != (OpenCV.CvHaarClassifierCascade*) 0)
-                        if (_eyeHaarCascade != (OpenCV.CvHaarClassifierCascade*) 0)
-                            if (_storageFace != (OpenCV.CvMemStorage*) 0)
-                                if (_storageEye != (OpenCV.CvMemStorage*) 0)
+                    if (_haarCascade != null)
+                        if (_eyeHaarCascade != null)
+                            if (_storageFace != null)
+                                if (_storageEye != null)
                                     _opencvLoaded = true;
                 }
             }
@@ -140,10 +140,9 @@ namespace CameraMouse.UserInterface
             OpenCV.CvImageWrapper.EqualizeHist(inpImgDown, inpImgDown);
 
             // find all rect for faces in current image
-            IntPtr tmp = (IntPtr) _storageFace;
             // Clearing the storage frees the previous face sequence. Faces and eyes use separate
             // storages, so eye detection leaves the face rectangles valid.
-            OpenCV.cvClearMemStorage(tmp);
+            OpenCV.cvClearMemStorage((IntPtr) _storageFace);
             // Scale step _scale, at least 10 neighbouring hits, flag 1, minimum size 50x50. The
             // rectangles come back in the shrunken image's coordinates.
             _pFaceRectSeq = OpenCV.cvHaarDetectObjects(inpImgDown._rawPtr,
@@ -197,8 +196,7 @@ namespace CameraMouse.UserInterface
             OpenCV.CvImageWrapper.EqualizeHist(inpImgDown, inpImgDown);
 
             // find all rects for eyes in current image
-            IntPtr tmp = (IntPtr) _storageEye;
-            OpenCV.cvClearMemStorage(tmp);
+            OpenCV.cvClearMemStorage((IntPtr) _storageEye);
             _pEyesRectSeq = OpenCV.cvHaarDetectObjects(inpImgDown._rawPtr,
                 _eyeHaarCascade, _storageEye, _scale, 10, 1,
                 new OpenCV.CvSize(20, 20));
@@ -289,8 +287,8 @@ namespace CameraMouse.UserInterface
         {
             bool result = false;
 
-            if (face == (OpenCV.CvRect*) 0) return result;
-            if (eye == (OpenCV.CvRect*) 0) return result;
+            if (face == null) return result;
+            if (eye == null) return result;
 
             // The comparisons are strict, so a corner lying exactly on the face edge does not
             // count as inside.
@@ -307,7 +305,7 @@ namespace CameraMouse.UserInterface
         /// </summary>
         unsafe double DistanceToFaceFromCenter(OpenCV.CvRect* face, OpenCV.CvPoint center)
         {
-            if (face == (OpenCV.CvRect*) 0)
+            if (face == null)
                 return double.MaxValue;
 
             OpenCV.CvPoint P;
