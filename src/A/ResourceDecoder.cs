@@ -106,7 +106,7 @@ namespace A
                 input.Read(m_Key, 0, 8);
                 bool m_ZeroKey                          = true;
                 foreach (byte m_Byte in m_Key)
-                    if (m_Byte != (byte) 0x00)
+                    if (m_Byte != 0x00)
                     {
                         m_ZeroKey                       = false;
                         break;

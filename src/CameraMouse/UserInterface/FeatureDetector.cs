@@ -257,12 +257,9 @@ namespace CameraMouse.UserInterface
                             {
                                 // eye is in face, take its position
 
-                                double x = r->x;
-                                double y = r->y;
-
                                 // Scales the corner back up to full size, e.g. x=100 becomes 110.
-                                P.x = (float) (x * _scale);
-                                P.y = (float) (y * _scale);
+                                P.x = (float) (r->x * _scale);
+                                P.y = (float) (r->y * _scale);
 
                                 result = true;
                             }
